@@ -1,0 +1,6 @@
+namespace Naked.Gui
+{
+    public class Class1
+    {
+    }
+}

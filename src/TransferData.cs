@@ -1,0 +1,7 @@
+namespace Naked.Gui.Engine
+{
+    public class TransferData
+    {
+        public object[] ParamList { get; set; }
+    }
+}

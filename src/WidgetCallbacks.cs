@@ -1,0 +1,9 @@
+using System;
+
+namespace Naked.Gui.Engine
+{
+    class WidgetCallbacks
+    {
+        public Func<object> GetEnteredValue;
+    }
+}

@@ -1,0 +1,57 @@
+using System.Reflection;
+
+namespace Naked.Gui.Engine
+{
+    /// <summary>
+    /// Ties one api method to its input widgets and runs it when the inputs are posted.
+    /// </summary>
+    class WidgetGroup
+    {
+        private readonly MethodInfo _apiMethod;
+        private readonly object _api;
+        private readonly PageCallback _pageCallback;
+        private bool _isSelfApi;
+
+        public WidgetGroup(object api, MethodInfo apiMethod, PageCallback pageCallback)
+        {
+            _apiMethod = apiMethod;
+            _pageCallback = pageCallback;
+            _api = api;
+        }
+
+        public IGuiPage GuiPage { get; set; }
+        public WidgetCallbacks[] Widgets { get; set; }
+        public string MethodName => _apiMethod.Name;
+
+        public void UseSelfApi()
+        {
+            _isSelfApi = true;
+        }
+
+        /// <summary>
+        /// Values are read from the widgets at click time, in parameter order.
+        /// </summary>
+        public void PostPageContext()
+        {
+            var paramList = new object[Widgets.Length];
+
+            for (int i = 0; i < Widgets.Length; i++)
+            {
+                paramList[i] = Widgets[i].GetEnteredValue();
+            }
+
+            // Self-api groups pass the values on so a new page of the same api re-runs its
+            // collection method with them.
+            if (_isSelfApi)
+            {
+                _pageCallback(new PageContext { Api = _api, ParentPage = GuiPage, TransferData = new TransferData { ParamList = paramList } });
+            }
+            else
+            {
+                // The method's return value becomes the api of the new page.
+                var innerApi = _apiMethod.Invoke(_api, paramList);
+                _pageCallback(new PageContext { Api = innerApi, ParentPage = GuiPage });
+            }
+        }
+    }
+}
