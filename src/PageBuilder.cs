@@ -36,9 +36,9 @@ namespace Naked.Gui.Engine
             _guiPage.SetState(parent);
             _guiPage.SetUtils(ExtractGettersValues);
 
-            // Captured per grid when that grid is made, so a row-select handler is wired only if
-            // OnRowSelect is met earlier in the member enumeration than the collection method.
-            MethodInfo onRowSelect = null;
+            // Looked up before the members are walked, so every grid gets the row-select handler
+            // wherever OnRowSelect is declared.
+            var onRowSelect = type.GetMethod("OnRowSelect", BindingFlags);
 
             foreach (var member in type.GetMembers(BindingFlags))
             {
@@ -75,7 +75,6 @@ namespace Naked.Gui.Engine
 
                 if (apiMethod.Name == "OnRowSelect")
                 {
-                    onRowSelect = apiMethod;
                     continue;
                 }
 

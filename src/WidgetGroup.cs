@@ -48,9 +48,13 @@ namespace Naked.Gui.Engine
             }
             else
             {
-                // The method's return value becomes the api of the new page.
+                // The method's return value becomes the api of the new page; a null result opens
+                // no page.
                 var innerApi = _apiMethod.Invoke(_api, paramList);
-                _pageCallback(new PageContext { Api = innerApi, ParentPage = GuiPage });
+                if (innerApi != null)
+                {
+                    _pageCallback(new PageContext { Api = innerApi, ParentPage = GuiPage });
+                }
             }
         }
     }
