@@ -1,3 +1,4 @@
+using System;
 using System.Reflection;
 
 namespace Naked.Gui.Engine
@@ -35,9 +36,18 @@ namespace Naked.Gui.Engine
         {
             var paramList = new object[Widgets.Length];
 
-            for (int i = 0; i < Widgets.Length; i++)
+            try
             {
-                paramList[i] = Widgets[i].GetEnteredValue();
+                for (int i = 0; i < Widgets.Length; i++)
+                {
+                    paramList[i] = Widgets[i].GetEnteredValue();
+                }
+            }
+            catch (Exception ex) when (ex is FormatException || ex is OverflowException)
+            {
+                // A value that cannot be read, such as text in an int input, runs nothing and is shown.
+                GuiPage.ShowMessageBox(ex.Message);
+                return;
             }
 
             // Self-api groups pass the values on so a new page of the same api re-runs its

@@ -22,7 +22,8 @@ namespace Naked.Gui.Engine
 
         public static WidgetCallbacks MakeWidget(WidgetContext context)
         {
-            // Types not in the registry get a widget with no input and no value getter.
+            // Types not in the registry get a widget with no input whose value is null, so the
+            // method gets the parameter's default.
             if (Registry.ContainsKey(context.ParameterType))
             {
                 return Registry[context.ParameterType](context);
@@ -56,12 +57,12 @@ namespace Naked.Gui.Engine
                 {
                     var intValue = method.GuiPage.EnteredToolParam(toolId);
                     // Convert.ToInt32 throws on text that is not a whole number or lies outside
-                    // the int range; a null value gives 0.
+                    // the int range, and the group shows the message; a null value gives 0.
                     return Convert.ToInt32(intValue);
                 }
             };
         }
 
-        private static WidgetCallbacks NullWidget => new WidgetCallbacks { };
+        private static WidgetCallbacks NullWidget => new WidgetCallbacks { GetEnteredValue = () => null };
     }
 }

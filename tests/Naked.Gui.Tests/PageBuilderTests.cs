@@ -43,6 +43,7 @@ namespace Naked.Gui.Tests
         public List<Order> History() => Stock;
         public Order Last() => Stock.Last();
         public Order Buy(string product, int count) => new Order(product, count);
+        public Order Wrap(bool gift) => new Order("wrap", gift ? 1 : 0);
         public void Clear() => Cleared = true;
     }
 
@@ -129,7 +130,7 @@ namespace Naked.Gui.Tests
         }
 
         [Fact]
-        public void ToolInputs_PassEnteredValuesAtPressTime()
+        public void ToolInputs_PassEnteredValuesAtPressTimeAndShowUnreadableOnes()
         {
             var page = Open(_shop);
 
@@ -143,7 +144,15 @@ namespace Naked.Gui.Tests
             Assert.Equal(new[] { "3", "5" }, _opened.Select(o => o.Page.Fields[1].Text));
             Assert.Equal("tea", _opened[1].Page.Fields[0].Text);
             page.Entered["Buy_1"] = "many";
-            Assert.Throws<FormatException>(page.ToolButtons["Buy"]);
+            page.ToolButtons["Buy"]();
+            page.Entered["Buy_1"] = "99999999999";
+            page.ToolButtons["Buy"]();
+            Assert.Equal(2, page.Messages.Count);
+            Assert.Equal(2, _opened.Count);
+
+            // A parameter type with no input passes its default.
+            page.ToolButtons["Wrap"]();
+            Assert.Equal(("wrap", "0"), (_opened[2].Page.Fields[0].Text, _opened[2].Page.Fields[1].Text));
         }
 
         [Fact]
