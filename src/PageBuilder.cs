@@ -257,10 +257,8 @@ namespace Naked.Gui.Engine
         {
             // Accessors are special-name, start with get_ and take no arguments; an indexer getter
             // has parameters and is excluded.
-            var isGetter = info.IsSpecialName && (info.Attributes & MethodAttributes.HideBySig) != MethodAttributes.PrivateScope 
+            return info.IsSpecialName && (info.Attributes & MethodAttributes.HideBySig) != 0
                 && info.Name.StartsWith("get_") && info.GetParameters().Length == 0;
-            
-            return isGetter;
         }
     }
 }
