@@ -34,31 +34,31 @@ namespace Naked.Gui.Engine
 
         private static WidgetCallbacks CreateStringWidget(WidgetContext context)
         {
-            var method = context.WidgetGroup;
+            var widgetGroup = context.WidgetGroup;
             var toolId = context.ParameterId;
             var caption = context.Translate(context.ParameterName);
             // Pressing enter in the input posts the whole method, not just this field.
-            method.GuiPage.MakeToolInput(toolId, caption, method.PostPageContext, null);
+            widgetGroup.GuiPage.MakeToolInput(toolId, caption, widgetGroup.PostPageContext, null);
 
             // The getter reads the page again at post time, so it sees the latest entered text.
-            return new WidgetCallbacks { GetEnteredValue = () => method.GuiPage.EnteredToolParam(toolId) };
+            return new WidgetCallbacks { GetEnteredValue = () => widgetGroup.GuiPage.EnteredToolParam(toolId) };
         }
 
         private static WidgetCallbacks CreateIntWidget(WidgetContext context)
         {
-            var method = context.WidgetGroup;
+            var widgetGroup = context.WidgetGroup;
             var toolId = context.ParameterId;
             var caption = context.Translate(context.ParameterName);
-            method.GuiPage.MakeToolInput(toolId, caption, method.PostPageContext, null);
+            widgetGroup.GuiPage.MakeToolInput(toolId, caption, widgetGroup.PostPageContext, null);
 
             return new WidgetCallbacks
             {
                 GetEnteredValue = () =>
                 {
-                    var intValue = method.GuiPage.EnteredToolParam(toolId);
+                    var enteredValue = widgetGroup.GuiPage.EnteredToolParam(toolId);
                     // Convert.ToInt32 throws on text that is not a whole number or lies outside
                     // the int range, and the group shows the message; a null value gives 0.
-                    return Convert.ToInt32(intValue);
+                    return Convert.ToInt32(enteredValue);
                 }
             };
         }
